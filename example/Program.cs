@@ -9,6 +9,7 @@ static class Program
 {
     static T Add<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
     static string On(GameObject g) => g.activeSelf ? "on" : "off";
+    static GameObject Ball() => Engine.Scene.LastOrDefault(g => g.name == "Ball(Clone)");
 
     static void Main()
     {
@@ -55,7 +56,7 @@ static class Program
         for (string line = ""; line != null && !Engine.Quit; line = Console.ReadLine())
         {
             var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Append("").ToArray();
-            var ball = Engine.Scene.LastOrDefault(g => g.name == "Ball(Clone)");
+            var ball = Ball();
             try
             {
                 switch (a[0])
@@ -87,7 +88,7 @@ static class Program
                 continue;
             }
 
-            ball = Engine.Scene.LastOrDefault(g => g.name == "Ball(Clone)");
+            ball = Ball();
             var countdown = string.Join("/", ui.txtCountdown.Where(t => t.gameObject.activeSelf).Select(t => t.text));
             Console.WriteLine($"[main {On(pc.Mainscreen)} | help {On(pc.HelpScreen)} | result {On(pc.GameResultPopup)} | vr {(GvrViewer.Instance.VRModeEnabled ? "on" : "off")}"
                 + (countdown != "" ? " | countdown " + countdown : "") + $" | time {ui.txtTime[0].text.Trim()} | score {ui.txtScore[0].text}"
