@@ -112,6 +112,8 @@ public class PlayerController : MonoBehaviour
         // Stops the countdown, timer and power meter so a running timer cannot later show the
         // result popup over the main screen.
         StopAllCoroutines();
+        UI.txtCountdown[0].gameObject.SetActive(false);
+        UI.txtCountdown[1].gameObject.SetActive(false);
 
         startGame = false;
         GameResultPopup.SetActive(false);
@@ -236,7 +238,7 @@ public class PlayerController : MonoBehaviour
     public GameObject GameResultPopup;
     
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyUp(KeyCode.Escape) && Mainscreen.activeSelf)
         {

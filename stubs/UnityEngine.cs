@@ -72,7 +72,7 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.routines.RemoveAll(r => r.owner == this);
     }
 
-    // The frame loop that the host drives: fixed frames of 0.02 s of game time.
+    // The frame loop that the host drives: frames of 0.02 s of game time.
     public static class Engine
     {
         public static List<GameObject> Scene = new List<GameObject>();
@@ -101,7 +101,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.frame++;
-            foreach (var g in Scene.ToArray()) if (g.activeSelf) g.SendMessage("FixedUpdate");
+            foreach (var g in Scene.ToArray()) if (g.activeSelf) g.SendMessage("Update");
             foreach (var r in routines.ToArray()) if (r.due <= Time.frame && routines.Contains(r)) r.Run();
             foreach (var d in destroys.ToArray()) if (d.frame <= Time.frame) { destroys.Remove(d); Scene.Remove(d.obj); }
             Input.released = KeyCode.None;

@@ -62,7 +62,7 @@ public class GameTests
     public void BackGoesHomeAndStopsTheRound()
     {
         var home = "[main on | help off | result off | vr off | time 02:00 | score 0 | power 0.50/0.50 | sound on]\n";
-        Assert.EndsWith("HOME\n" + home + home + home, Shows(Round + "back\nwait 200\nback\n", "click at volume 1\ninterstitial ad shown"));
+        Assert.EndsWith("HOME\n" + home + home + home, Shows("play\nhome\n" + Round + "back\nwait 200\nback\n", "stand-in)\n[main on | help off | result off | vr off | time", "click at volume 1\ninterstitial ad shown"));
     }
 
     [Fact]
