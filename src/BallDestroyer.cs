@@ -7,10 +7,10 @@ public class BallDestroyer : MonoBehaviour
 	void Start () {
 
         isdestroyed = false;
-        i = 0;
+        bounceIndex = 0;
 	
 	}
-    int i;
+    int bounceIndex;
 
     void OnTriggerEnter(Collider col)
     {
@@ -24,9 +24,9 @@ public class BallDestroyer : MonoBehaviour
     void OnCollisionEnter(Collision col)
     {
         // From the fifth bounce on, the index stays at 4, keeping volume 0.1.
-        if (i == 5)
-            i = 4;
-        SoundController.Instance.Play_BallBounce(volumes[i++]);
+        if (bounceIndex == volumes.Length)
+            bounceIndex = volumes.Length - 1;
+        SoundController.Instance.Play_BallBounce(volumes[bounceIndex++]);
 
         // Only the first floor touch schedules removal and re-arms shooting.
         if (col.gameObject.name.Equals("Floor") && !isdestroyed)
