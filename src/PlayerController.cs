@@ -196,7 +196,7 @@ public class PlayerController : MonoBehaviour
             minutes = (int)(timer / 60);
             seconds=(int)(timer % 60);
 
-            UI.txtTime[0].text = string.Empty + string.Format("{0:00} : {1:00} ", minutes, seconds);
+            UI.txtTime[0].text = string.Format("{0:00} : {1:00} ", minutes, seconds);
             yield return new WaitForSeconds(1);
         }
 
@@ -252,14 +252,13 @@ public class PlayerController : MonoBehaviour
         // A zero intersection is treated as the gaze hitting nothing, so no shot is fired.
         if (GvrReticle.IntersectionPosition != Vector3.zero)
         {
-            Vector3 hitpoint = HoopTraget.position - Player.position;
-              hitpoint= GvrReticle.IntersectionPosition;
+            Vector3 hitpoint = GvrReticle.IntersectionPosition;
 
             Vector3 velocity = BallisticVelocity(hitpoint, 40f);
 
             // NaN means there is no solution, so no ball is spawned and the player stays ready to
             // try again.
-            if (float.IsNaN(velocity.x) || float.IsNaN(velocity.x) || float.IsNaN(velocity.x))
+            if (float.IsNaN(velocity.x) || float.IsNaN(velocity.y) || float.IsNaN(velocity.z))
             {
                 Debug.Log("velocity="+velocity);
                 return;
@@ -270,7 +269,7 @@ public class PlayerController : MonoBehaviour
             // Power spans 0..1, so the factor runs from 0.2 to 1.2. The computed velocity is
             // matched only at Power 0.8.
             currentBall.GetComponent<Rigidbody>().AddForce(velocity * (Power + 0.2f), ForceMode.VelocityChange);
-            currentBall.GetComponent<Rigidbody>().angularVelocity = (new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f)));
+            currentBall.GetComponent<Rigidbody>().angularVelocity = new Vector3(UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f), UnityEngine.Random.Range(-5f, 5f));
             // BallDestroyer sets this back on the ball's first floor contact. Until then, triggers
             // are ignored.
             isplayerReady = false;
@@ -296,7 +295,7 @@ public class PlayerController : MonoBehaviour
         float dist = dir.magnitude;  // get horizontal distance  
         float a = angle * Mathf.Deg2Rad;  
         dir.y = dist * Mathf.Tan(a);  // set dir to the elevation angle  
-        // A higher target adds h/tan(a) to the range. A target too high for the angle makes the
+        // A higher target adds h/tan(a) to the range. A target more than dist*tan(a) below makes the
         // root argument negative and the result NaN.
         dist += h / Mathf.Tan(a);  // correct for small height differences  
 
